@@ -1,0 +1,73 @@
+using HarmonyLib;
+using RoR2;
+using System;
+using UnityEngine;
+
+namespace BaseGameFixes.Patches
+{
+	// Mods can leave a monster pool whose categories all have no available monsters,
+	// so card generation fails while rebuilding the stage's cards.
+	// Fall back to an empty monster category so the stage generates without monster credits instead of failing.
+	[HarmonyPatch(typeof(ClassicStageInfo), nameof(ClassicStageInfo.RebuildCards))]
+	static class ClassicStageInfoNoMonsterCategoryFix
+	{
+		/// <summary>
+		/// Created lazily once and reused for every stage that needs it.
+		/// </summary>
+		static DirectorCardCategorySelection emptyMonsterCategory;
+		static readonly Func<ClassicStageInfo, DccsPool.Category, bool> isCategorySelectionAFamily =
+			AccessTools.MethodDelegate<Func<ClassicStageInfo, DccsPool.Category, bool>>(
+				AccessTools.Method(typeof(ClassicStageInfo), "IsCategorySelectionAFamily")
+			);
+
+		static void Prefix(ClassicStageInfo __instance, ref DirectorCardCategorySelection forcedMonsterCategory)
+		{
+			var pool = __instance.monsterDccsPool;
+			// A caller-forced category, a missing pool, or a pool with any usable category leaves
+			// the call untouched.
+			if (forcedMonsterCategory != null || !pool || HasAvailableCategory(__instance, pool))
+			{
+				return;
+			}
+
+			Log.Warning($"'{__instance.name}' has no available monster pool category, building the stage without monster cards.");
+			// The Unity check also recreates the asset if it was destroyed.
+			if (!emptyMonsterCategory)
+			{
+				emptyMonsterCategory = ScriptableObject.CreateInstance<DirectorCardCategorySelection>();
+				emptyMonsterCategory.name = "BaseGameFixesEmptyMonsterCategory";
+				// Keeps UnloadUnusedAssets from destroying this unreferenced instance between
+				// stages.
+				emptyMonsterCategory.hideFlags = HideFlags.DontUnloadUnusedAsset;
+			}
+			forcedMonsterCategory = emptyMonsterCategory;
+		}
+
+		static bool HasAvailableCategory(ClassicStageInfo stageInfo, DccsPool pool)
+		{
+			// This call passes through DccsPoolEmptyCategoryFix, so categories without choices are
+			// already dropped.
+			var weighted = pool.GenerateWeightedCategorySelection();
+			for (int i = 0; i < weighted.Count; i++)
+			{
+				var category = weighted.GetChoice(i).value;
+				try
+				{
+					// A category that is not a family counts as available without further checks.
+					// A family counts only if it has choices.
+					if (!isCategorySelectionAFamily(stageInfo, category) || DccsPoolEmptyCategoryFix.HasChoices(pool, category))
+					{
+						return true;
+					}
+				}
+				catch (Exception)
+				{
+					// On any error the category counts as available, so the original runs as
+					// usual.
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using HarmonyLib;
+using System.Reflection;
+using UnityEngine.Networking;
+
+namespace BaseGameFixes.Patches.ModCompat
+{
+    [HarmonyPatch]
+    static class EnemiesReturnsShardRpcFix
+    {
+        static MethodBase TargetMethod()
+        {
+            return ModCompat.FindMethod(
+                "com.DemoCreator.EnemiesReturns",
+                "EnemiesReturns.Behaviors.DumbProjectileStickHelper",
+                "CallRpcEnableShard");
+        }
+
+        static bool Prepare()
+        {
+            return TargetMethod() != null;
+        }
+
+        static bool Prefix()
+        {
+            return NetworkServer.active;
+        }
+    }
+}
