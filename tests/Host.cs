@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using BepInEx.Logging;
+using UnityEngine;
+using Xunit;
+
+// Patches and the fixes' bookkeeping are process-wide, so test classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	// Starts the plugin once through the example's loader and keeps every line that the loader's
+	// logs and Unity's log print, as "Level: message".
+	public class Host : ILogListener
+	{
+		public static readonly List<string> Lines = new List<string>();
+		static BaseGameFixes.Main plugin;
+
+		public static BaseGameFixes.Main Plugin
+		{
+			get
+			{
+				lock (Lines)
+				{
+					if (plugin == null)
+					{
+						BepInEx.Logging.Logger.Listeners.Add(new Host());
+						Application.logMessageReceived += (message, _, type) => Lines.Add($"{type}: {message}");
+						plugin = Example.Loader.Load();
+					}
+					return plugin;
+				}
+			}
+		}
+
+		public void LogEvent(object sender, LogEventArgs eventArgs) => Lines.Add($"{eventArgs.Level}: {eventArgs.Data}");
+
+		// The lines logged while the action runs, with the plugin started.
+		public static List<string> Capture(Action action)
+		{
+			_ = Plugin;
+			int start = Lines.Count;
+			action();
+			return Lines.GetRange(start, Lines.Count - start);
+		}
+	}
+}
