@@ -44,7 +44,7 @@ namespace Tests
 			}
 			finally
 			{
-				other.UnpatchSelf();
+				other.UnpatchAll("tests.other");
 				plugin.Awake();
 			}
 		}

@@ -29,7 +29,7 @@ namespace BaseGameFixes
 	[BepInPlugin(PluginGUID, PluginName, PluginVersion)]
 	public class Main : BaseUnityPlugin
 	{
-		// Also used as the Harmony ID, so UnpatchSelf in OnDestroy removes only the patches made
+		// Also used as the Harmony ID, so UnpatchAll in OnDestroy removes only the patches made
 		// under it.
 		public const string PluginGUID = PluginAuthor + "." + PluginName;
 		public const string PluginAuthor = "Ixladex";
@@ -62,7 +62,7 @@ namespace BaseGameFixes
 
 		public void OnDestroy()
 		{
-			harmony?.UnpatchSelf();
+			harmony?.UnpatchAll(PluginGUID);
 		}
 	}
 }

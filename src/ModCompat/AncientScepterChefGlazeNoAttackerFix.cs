@@ -13,7 +13,7 @@ namespace BaseGameFixes.Patches.ModCompat
         static MethodBase TargetMethod()
         {
             return ModCompat.FindMethod(
-                "com.ExampleModder.AncientScepter",
+                ModCompat.AncientScepter,
                 "AncientScepter.ChefGlaze2",
                 "GlobalEventManager_OnHitEnemy");
         }
@@ -38,6 +38,7 @@ namespace BaseGameFixes.Patches.ModCompat
                     && method.IsGenericMethod
                     && method.GetGenericArguments()[0] == typeof(CharacterBody))
                 {
+                    instruction.opcode = OpCodes.Call;
                     instruction.operand = replacement;
                     patched = true;
                 }

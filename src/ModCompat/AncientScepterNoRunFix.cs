@@ -13,7 +13,7 @@ namespace BaseGameFixes.Patches.ModCompat
         static MethodBase TargetMethod()
         {
             return ModCompat.FindMethod(
-                "com.ExampleModder.AncientScepter",
+                ModCompat.AncientScepter,
                 "AncientScepter.AncientScepterItem",
                 "RerollUnused");
         }

@@ -12,7 +12,7 @@ namespace BaseGameFixes.Patches.ModCompat
         static MethodBase TargetMethod()
         {
             return ModCompat.FindMethod(
-                "com.SampleAuthor.Augmentum",
+                ModCompat.Augmentum,
                 "Augmentum.Modules.Pickups.Items.CoreItems.MiniMatroyshka",
                 "PurchaseInteraction_OnInteractionBegin");
         }

@@ -10,7 +10,7 @@ namespace BaseGameFixes.Patches.ModCompat
         static MethodBase TargetMethod()
         {
             return ModCompat.FindMethod(
-                "PlaceholderDev.BootlegBestiary",
+                ModCompat.BootlegBestiary,
                 "BootlegBestiary.Demineur.EntityStates.Death",
                 "FixedUpdate");
         }

@@ -13,7 +13,7 @@ namespace BaseGameFixes.Patches.ModCompat
         static MethodBase TargetMethod()
         {
             return ModCompat.FindMethod(
-                "com.modauthor.Driver",
+                ModCompat.Driver,
                 "RobDriver.Modules.Components.UI.DynamicCrosshair",
                 "Simulate");
         }

@@ -10,7 +10,7 @@ namespace BaseGameFixes.Patches.ModCompat
         static MethodBase TargetMethod()
         {
             return ModCompat.FindMethod(
-                "com.DemoCreator.EnemiesReturns",
+                ModCompat.EnemiesReturns,
                 "EnemiesReturns.Behaviors.DumbProjectileStickHelper",
                 "CallRpcEnableShard");
         }

@@ -60,8 +60,8 @@ namespace RoR2
 
 	public partial class TeamComponent : MonoBehaviour
 	{
-		public TeamIndex teamIndex = TeamIndex.None;
-		public CharacterBody body;
+		public TeamIndex teamIndex { get; set; } = TeamIndex.None;
+		public CharacterBody body { get; set; }
 	}
 
 	public partial class HurtBoxGroup : MonoBehaviour
@@ -93,7 +93,7 @@ namespace RoR2
 		public HashSet<ItemIndex> disabledItems = new HashSet<ItemIndex>();
 		public EquipmentIndex[] equipmentSets = { EquipmentIndex.None };
 
-		public int accessibleEquipmentSetCount => equipmentSets.Length;
+		public byte accessibleEquipmentSetCount => (byte)equipmentSets.Length;
 
 		public void GiveItemPermanent(ItemIndex itemIndex, int count = 1)
 		{
@@ -121,7 +121,7 @@ namespace RoR2
 		public GameObject bodyPrefab;
 		public CharacterBody body;
 		public Inventory inventory;
-		public uint money;
+		public uint money { get; set; }
 		public TeamIndex teamIndex = TeamIndex.None;
 
 		public CharacterBody GetBody() => body;
@@ -130,13 +130,13 @@ namespace RoR2
 
 	public partial class CharacterBody : NetworkBehaviour
 	{
-		public CharacterMaster master;
+		public CharacterMaster master { get; set; }
 		public HealthComponent healthComponent;
-		public TeamComponent teamComponent;
-		public HurtBoxGroup hurtBoxGroup;
+		public TeamComponent teamComponent { get; set; }
+		public HurtBoxGroup hurtBoxGroup { get; set; }
 		public Inventory inventory;
-		public EquipmentSlot equipmentSlot;
-		public float maxHealth = 100f;
+		public EquipmentSlot equipmentSlot { get; set; }
+		public float maxHealth { get; set; } = 100f;
 		public readonly List<BuffIndex> buffs = new List<BuffIndex>();
 
 		public bool HasBuff(BuffIndex buffIndex) => buffs.Contains(buffIndex);
@@ -146,7 +146,7 @@ namespace RoR2
 	{
 		public CharacterBody characterBody;
 		public Inventory inventory;
-		public EquipmentIndex equipmentIndex = EquipmentIndex.None;
+		public EquipmentIndex equipmentIndex { get; set; } = EquipmentIndex.None;
 	}
 
 	public partial class DamageInfo

@@ -2,6 +2,7 @@
 // category selections and pools. Partial, so the director part of the stand-in adds the
 // methods that its fixes patch.
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace RoR2
@@ -63,12 +64,15 @@ namespace RoR2
 	public partial class SpawnCard : ScriptableObject
 	{
 		public GameObject prefab;
+		public int directorCreditCost;
 	}
 
 	public partial class DirectorCard
 	{
 		public SpawnCard spawnCard;
 		public int selectionWeight = 1;
+
+		public int cost => spawnCard.directorCreditCost;
 	}
 
 	public partial class DirectorCardCategorySelection : ScriptableObject
@@ -81,6 +85,19 @@ namespace RoR2
 		}
 
 		public Category[] categories = Array.Empty<Category>();
+
+		// Each category's weight is shared among its cards by their own weights.
+		public WeightedSelection<DirectorCard> GenerateDirectorCardWeightedSelection()
+		{
+			var selection = new WeightedSelection<DirectorCard>(8);
+			foreach (var category in categories)
+			{
+				float total = category.cards.Sum(card => card.selectionWeight);
+				foreach (var card in category.cards)
+					selection.AddChoice(card, category.selectionWeight * card.selectionWeight / total);
+			}
+			return selection;
+		}
 	}
 
 	public partial class DccsPool : ScriptableObject
@@ -105,5 +122,25 @@ namespace RoR2
 		}
 
 		public Category[] poolCategories = Array.Empty<Category>();
+
+		// Every category enters with its own weight.
+		public WeightedSelection<Category> GenerateWeightedCategorySelection()
+		{
+			var selection = new WeightedSelection<Category>(8);
+			foreach (var category in poolCategories)
+				selection.AddChoice(category, category.categoryWeight);
+			return selection;
+		}
+
+		// The entries of one category whose DCCS holds cards: the always included ones, then those
+		// for when no condition is met (the stand-in has no expansions, so none ever is).
+		public WeightedSelection<PoolEntry> GenerateWeightSelectionFromSingleCategory(Category category)
+		{
+			var selection = new WeightedSelection<PoolEntry>(8);
+			foreach (var entry in category.alwaysIncluded.Concat(category.includedIfNoConditionsMet))
+				if (entry.dccs && entry.dccs.categories.Any(c => c.cards?.Length > 0))
+					selection.AddChoice(entry, entry.weight);
+			return selection;
+		}
 	}
 }

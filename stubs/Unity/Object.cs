@@ -20,7 +20,7 @@ namespace UnityEngine
 		string objectName;
 		public bool destroyed;
 
-		public string name
+		public virtual string name
 		{
 			get { ThrowIfDestroyed(); return objectName ?? ""; }
 			set { ThrowIfDestroyed(); objectName = value; }
@@ -37,19 +37,20 @@ namespace UnityEngine
 		public static void Destroy(Object obj)
 		{
 			if (obj is null || obj.destroyed) return;
-			obj.destroyed = true;
 			if (obj is GameObject gameObject)
 			{
-				foreach (var component in gameObject.components.ToArray())
-					Destroy(component);
 				foreach (var child in gameObject.transform.children.ToArray())
-					Destroy(child.gameObject);
+					Destroy(child.owner);
+				// The transform goes last, so the others' OnDestroy can still reach it.
+				for (int i = gameObject.components.Count - 1; i >= 0; i--)
+					Destroy(gameObject.components[i]);
 			}
 			else if (obj is Component component)
 			{
-				component.gameObject.components.Remove(component);
 				component.InvokeMessage("OnDestroy");
+				component.owner.components.Remove(component);
 			}
+			obj.destroyed = true;
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
@@ -171,7 +172,7 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { ThrowIfDestroyed(); return owner; } }
 		public Transform transform => gameObject.transform;
-		public new string name { get => gameObject.name; set => gameObject.name = value; }
+		public override string name { get => gameObject.name; set => gameObject.name = value; }
 
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
