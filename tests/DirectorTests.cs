@@ -168,7 +168,7 @@ namespace Tests
 			finally
 			{
 				ArenaMissionController.instance = null;
-				InstanceTracker.Remove(zone);
+				UnityEngine.Object.Destroy(zone);
 			}
 		}
 
