@@ -6,13 +6,12 @@ using RoR2.Navigation;
 using RoR2.UI;
 using UnityEngine;
 using Xunit;
+using static Tests.Host;
 
 namespace Tests
 {
 	public class DirectorTests
 	{
-		static T Make<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
-
 		static DirectorCard Card(int cost = 0) => new DirectorCard { spawnCard = new SpawnCard { directorCreditCost = cost } };
 
 		static DirectorCardCategorySelection Dccs(params DirectorCard[] cards)

@@ -6,6 +6,7 @@ using RoR2.Projectile;
 using RoR2.SolusWeb;
 using UnityEngine;
 using Xunit;
+using static Tests.Host;
 
 namespace Tests
 {
@@ -13,8 +14,6 @@ namespace Tests
 	// guards against, then with a live object where the original should still run.
 	public class GuardsAToETests
 	{
-		static T Make<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
-
 		static T Gone<T>(T obj) where T : Object
 		{
 			Object.Destroy(obj);

@@ -13,6 +13,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Host;
 using Object = UnityEngine.Object;
 
 namespace Tests
@@ -23,7 +24,6 @@ namespace Tests
 	{
 		public GuardsFToVTests() => _ = Host.Plugin;
 
-		static T Make<T>() where T : Component => new GameObject().AddComponent<T>();
 
 		static T Dead<T>(T obj) where T : Object
 		{

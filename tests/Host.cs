@@ -35,6 +35,9 @@ namespace Tests
 
 		public void LogEvent(object sender, LogEventArgs eventArgs) => Lines.Add($"{eventArgs.Level}: {eventArgs.Data}");
 
+		// A component on a new object of its own, which is woken as the engine wakes it.
+		public static T Make<T>(string name = null) where T : Component => new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+
 		// The lines logged while the action runs, with the plugin started.
 		public static List<string> Capture(Action action)
 		{

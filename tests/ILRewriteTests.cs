@@ -7,13 +7,12 @@ using RoR2.Orbs;
 using RoR2.UI;
 using UnityEngine;
 using Xunit;
+using static Tests.Host;
 
 namespace Tests
 {
 	public class ILRewriteTests
 	{
-		static T Make<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
-
 		class NoDefAchievement : BaseObtainArtifactAchievement
 		{
 			public override ArtifactDef artifactDef => null;

@@ -8,6 +8,7 @@ using SS2.Items;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 using Xunit;
+using static Tests.Host;
 
 namespace Tests
 {
@@ -41,7 +42,6 @@ namespace Tests
 			}
 		}
 
-		static T Make<T>(string name = "Object") where T : Component => new GameObject(name).AddComponent<T>();
 
 		static CharacterBody Body(Vector3 position = default)
 		{
