@@ -38,6 +38,7 @@ namespace Tests
 			other.Patch(target, postfix: new HarmonyMethod(typeof(StartTests), nameof(Postfix)));
 			try
 			{
+				Assert.Contains(Harmony.GetAllPatchedMethods(), method => OwnPatches(method).Length > 0);
 				plugin.OnDestroy();
 				Assert.DoesNotContain(Harmony.GetAllPatchedMethods(), method => OwnPatches(method).Length > 0);
 				Assert.Single(Harmony.GetPatchInfo(target).Postfixes, patch => patch.owner == "tests.other");
