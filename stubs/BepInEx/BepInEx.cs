@@ -14,13 +14,11 @@ namespace BepInEx
 	{
 		public string GUID { get; }
 		public string Name { get; }
-		public string Version { get; }
 
 		public BepInPlugin(string GUID, string Name, string Version)
 		{
 			this.GUID = GUID;
 			this.Name = Name;
-			this.Version = Version;
 		}
 	}
 
@@ -34,13 +32,9 @@ namespace BepInEx
 			SoftDependency = 2,
 		}
 
-		public string DependencyGUID { get; }
-		public DependencyFlags Flags { get; }
-
+		// Only load order hangs on it, which the example's loader doesn't need.
 		public BepInDependency(string DependencyGUID, DependencyFlags Flags = DependencyFlags.HardDependency)
 		{
-			this.DependencyGUID = DependencyGUID;
-			this.Flags = Flags;
 		}
 	}
 
@@ -113,7 +107,6 @@ namespace BepInEx.Logging
 				listener.LogEvent(this, new LogEventArgs(data, level));
 		}
 
-		public void LogInfo(object data) => Log(LogLevel.Info, data);
 		public void LogWarning(object data) => Log(LogLevel.Warning, data);
 		public void LogError(object data) => Log(LogLevel.Error, data);
 	}

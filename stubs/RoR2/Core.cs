@@ -43,7 +43,6 @@ namespace RoR2
 
 		public ulong nextUlong => Next();
 		public float nextNormalizedFloat => (Next() >> 40) * (1f / (1UL << 24));
-		public bool nextBool => (Next() & 1UL) != 0;
 
 		public float RangeFloat(float min, float max) => min + (max - min) * nextNormalizedFloat;
 		public int RangeInt(int minInclusive, int maxExclusive) => minInclusive + (int)(Next() % (ulong)Math.Max(1, maxExclusive - minInclusive));
@@ -55,7 +54,6 @@ namespace RoR2
 		public Xoroshiro128Plus runRNG;
 		public Xoroshiro128Plus stageRng;
 		public Xoroshiro128Plus treasureRng;
-		public Xoroshiro128Plus bossRewardRng;
 	}
 
 	public partial class TeamComponent : MonoBehaviour
@@ -152,7 +150,6 @@ namespace RoR2
 	public partial class DamageInfo
 	{
 		public GameObject attacker;
-		public GameObject inflictor;
 		public HurtBox inflictedHurtbox;
 		public float damage;
 		public Vector3 position;
@@ -162,7 +159,6 @@ namespace RoR2
 	{
 		public DamageInfo damageInfo;
 		public CharacterBody victimBody;
-		public CharacterMaster victimMaster;
 		public CharacterBody attackerBody;
 		public CharacterMaster attackerMaster;
 		public HealthComponent victim;
@@ -192,7 +188,6 @@ namespace EntityStates
 		public GameObject gameObject => outer.gameObject;
 		public Transform transform => outer.transform;
 		public RoR2.CharacterBody characterBody => outer.GetComponent<RoR2.CharacterBody>();
-		public bool isAuthority => true;
 		public float fixedAge;
 
 		public T GetComponent<T>() => outer.GetComponent<T>();

@@ -62,15 +62,11 @@ namespace UnityEngine
 		public const float Deg2Rad = (float)(Math.PI / 180.0);
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Min(float a, float b) => a < b ? a : b;
-		public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
-		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	}
 
 	public static class Random
 	{
 		static readonly System.Random random = new System.Random();
-		public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
 		public static int Range(int min, int max) => random.Next(min, max);
 	}
 }

@@ -152,18 +152,6 @@ namespace UnityEngine
 			ThrowIfDestroyed();
 			return components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
 		}
-
-		public T GetComponentInChildren<T>()
-		{
-			var own = GetComponent<T>();
-			if (own != null) return own;
-			foreach (var child in transform.children)
-			{
-				var found = child.gameObject.GetComponentInChildren<T>();
-				if (found != null) return found;
-			}
-			return default;
-		}
 	}
 
 	public partial class Component : Object
@@ -178,7 +166,6 @@ namespace UnityEngine
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 
 		public void InvokeMessage(string message)
 		{
@@ -194,7 +181,6 @@ namespace UnityEngine
 		public readonly List<Transform> children = new List<Transform>();
 
 		public Vector3 position { get { ThrowIfDestroyed(); return worldPosition; } set { ThrowIfDestroyed(); worldPosition = value; } }
-		public Vector3 forward => rotation * Vector3.forward;
 
 		public Transform parent
 		{

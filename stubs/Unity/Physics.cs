@@ -19,6 +19,5 @@ namespace UnityEngine
 	// What OnCollisionEnter receives.
 	public partial class Collision
 	{
-		public Vector3 relativeVelocity;
 	}
 }
