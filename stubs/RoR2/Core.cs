@@ -142,7 +142,6 @@ namespace RoR2
 
 	public partial class EquipmentSlot : NetworkBehaviour
 	{
-		public CharacterBody characterBody;
 		public Inventory inventory;
 		public EquipmentIndex equipmentIndex { get; set; } = EquipmentIndex.None;
 	}
@@ -186,8 +185,6 @@ namespace EntityStates
 		public EntityStateMachine outer;
 
 		public GameObject gameObject => outer.gameObject;
-		public Transform transform => outer.transform;
-		public RoR2.CharacterBody characterBody => outer.GetComponent<RoR2.CharacterBody>();
 		public float fixedAge;
 
 		public T GetComponent<T>() => outer.GetComponent<T>();
@@ -195,6 +192,5 @@ namespace EntityStates
 		public virtual void OnEnter() { }
 		public virtual void OnExit() { }
 		public virtual void FixedUpdate() { fixedAge += 0.02f; }
-		public virtual void Update() { }
 	}
 }
