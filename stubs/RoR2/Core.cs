@@ -65,14 +65,11 @@ namespace RoR2
 	public partial class HurtBoxGroup : MonoBehaviour
 	{
 		public HurtBox[] hurtBoxes = Array.Empty<HurtBox>();
-		public HurtBox mainHurtBox;
 	}
 
 	public partial class HurtBox : MonoBehaviour
 	{
 		public HealthComponent healthComponent;
-		public HurtBoxGroup hurtBoxGroup;
-		public TeamIndex teamIndex = TeamIndex.None;
 	}
 
 	public partial class HealthComponent : MonoBehaviour
