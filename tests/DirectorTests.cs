@@ -5,6 +5,7 @@ using RoR2;
 using RoR2.Navigation;
 using RoR2.UI;
 using UnityEngine;
+using UnityEngine.Networking;
 using Xunit;
 using static Tests.Host;
 
@@ -45,12 +46,7 @@ namespace Tests
 			_ = Host.Plugin;
 			var selection = Pool(("A", 1f, Dccs(Card())), ("B", 2f, Dccs()), ("C", 3f, Dccs(Card()))).GenerateWeightedCategorySelection();
 			Assert.Equal(new[] { "A 1", "C 3" }, selection.choices.Take(selection.Count).Select(c => $"{c.value.name} {c.weight}"));
-		}
-
-		[Fact]
-		public void PoolWithEveryCategoryEmptyIsUnchanged()
-		{
-			_ = Host.Plugin;
+			// With every category empty the pool is left as it is.
 			Assert.Equal(2, Pool(("A", 1f, Dccs()), ("B", 2f, Dccs())).GenerateWeightedCategorySelection().Count);
 		}
 
@@ -61,7 +57,8 @@ namespace Tests
 			stage.monsterDccsPool = Pool(("Family", 1f, Dccs()));
 			var lines = Host.Capture(() => stage.RebuildCards());
 			Assert.Contains("has no available monster pool category", Assert.Single(lines));
-			Assert.Equal("BaseGameFixesEmptyMonsterCategory", stage.monsterCategories.name);
+			var empty = stage.monsterCategories;
+			Assert.Equal("BaseGameFixesEmptyMonsterCategory", empty.name);
 			Assert.Equal(0, stage.monsterSelection.Count);
 
 			// A forced category, or a usable one, is left to the original.
@@ -71,15 +68,12 @@ namespace Tests
 			stage.monsterDccsPool = Pool(("Family", 1f, usable));
 			Assert.Empty(Host.Capture(() => stage.RebuildCards()));
 			Assert.Same(usable, stage.monsterCategories);
-		}
 
-		[Fact]
-		public void EmptyMonsterCategoryIsMadeOnceAndReused()
-		{
-			ClassicStageInfo first = Make<ClassicStageInfo>(), second = Make<ClassicStageInfo>();
-			first.monsterDccsPool = second.monsterDccsPool = Pool();
-			Host.Capture(() => { first.RebuildCards(); second.RebuildCards(); });
-			Assert.Same(first.monsterCategories, second.monsterCategories);
+			// The empty category is made once and reused.
+			var second = Make<ClassicStageInfo>();
+			second.monsterDccsPool = Pool();
+			second.RebuildCards();
+			Assert.Same(empty, second.monsterCategories);
 		}
 
 		[Fact]
@@ -246,10 +240,13 @@ namespace Tests
 				Assert.Equal(new[] { "Warning: [DevotionDiag] client CharacterMaster netId=0 inventoryDisabled=False order=[Syringe, 2]"
 					+ "\n  Syringe (#0, hidden=False, canRemove=True, disabled=False) permanent=2 temp=0 total=2 effective=2"
 					+ "\n  2 (#2, hidden=, canRemove=, disabled=False) permanent=0 temp=1 total=1 effective=1" }, Host.Capture(() => strip.SetMaster(master)));
+				NetworkServer.active = true;
+				Assert.StartsWith("Warning: [DevotionDiag] host CharacterMaster netId=0", Assert.Single(Host.Capture(() => strip.SetMaster(master))));
 			}
 			finally
 			{
 				ItemCatalog.itemDefs = previous;
+				NetworkServer.active = false;
 			}
 		}
 

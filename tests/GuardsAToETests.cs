@@ -14,12 +14,6 @@ namespace Tests
 	// guards against, then with a live object where the original should still run.
 	public class GuardsAToETests
 	{
-		static T Gone<T>(T obj) where T : Object
-		{
-			Object.Destroy(obj);
-			return obj;
-		}
-
 		[Fact]
 		public void AddTimedBuffSkipsUnawakenedBodyWarningOnce()
 		{
@@ -116,8 +110,8 @@ namespace Tests
 			var projectile = Make<DreamDemonProjectileController>();
 			projectile.growthMaterials = new[] { new Material(), new Material() };
 			projectile.SetGrowthLevel(1);
-			var live = Make<MeshRenderer>();
-			projectile.growthColorRenderers = new Renderer[] { Gone(Make<MeshRenderer>()), live };
+			var live = Make<Renderer>();
+			projectile.growthColorRenderers = new Renderer[] { Gone(Make<Renderer>()), live };
 			projectile.SetGrowthLevel(1);
 			Assert.Same(projectile.growthMaterials[1], live.material);
 		}

@@ -24,13 +24,6 @@ namespace Tests
 	{
 		public GuardsFToVTests() => _ = Host.Plugin;
 
-
-		static T Dead<T>(T obj) where T : Object
-		{
-			Object.Destroy(obj);
-			return obj;
-		}
-
 		static void As(bool server, Action action)
 		{
 			bool was = NetworkServer.active;
@@ -102,11 +95,14 @@ namespace Tests
 				panel = Panel();
 				panel.Show(info, false, null);
 				Assert.Same(user.eventSystem, panel.eventSystem);
+				Assert.Same(user, panel.shownFor);
 				panel = Panel();
 				panel.asyncIconImage = null;
-				var lines = Host.Capture(() => { panel.Show(info, false, null); panel.Show(info, false, null); });
-				Assert.Contains("missing its icon/title/fallback", Assert.Single(lines));
-				Assert.False(panel.gameObject.activeSelf);
+				var fallbackless = Panel();
+				fallbackless.MissingInspectDefFallback = null;
+				var lines = Host.Capture(() => { panel.Show(info, false, null); panel.Show(info, false, null); fallbackless.Show(info, false, null); });
+				Assert.Equal(2, lines.FindAll(line => line.Contains("missing its icon/title/fallback")).Count);
+				Assert.False(panel.gameObject.activeSelf || fallbackless.gameObject.activeSelf);
 			}
 			finally
 			{
@@ -131,7 +127,7 @@ namespace Tests
 		public void MinionRemovedSkipsMissingMinion()
 		{
 			MinionOwnership.HandleMinionRemoved(null);
-			MinionOwnership.HandleMinionRemoved(Dead(Make<MinionOwnership>()));
+			MinionOwnership.HandleMinionRemoved(Gone(Make<MinionOwnership>()));
 			var minion = Make<MinionOwnership>();
 			minion.ownerMaster = Make<CharacterMaster>();
 			MinionOwnership.HandleMinionRemoved(minion);
@@ -141,7 +137,7 @@ namespace Tests
 		[Fact]
 		public void DestroyedSceneObjectIsInvalid()
 		{
-			Assert.False(NetworkServer.ValidateSceneObject(Dead(Make<NetworkIdentity>())));
+			Assert.False(NetworkServer.ValidateSceneObject(Gone(Make<NetworkIdentity>())));
 			Assert.True(NetworkServer.ValidateSceneObject(Make<NetworkIdentity>()));
 		}
 
@@ -161,7 +157,7 @@ namespace Tests
 		{
 			var live = Make<AkGameObj>();
 			PointSoundManager.emitterPool.Push(live);
-			PointSoundManager.emitterPool.Push(Dead(Make<AkGameObj>()));
+			PointSoundManager.emitterPool.Push(Gone(Make<AkGameObj>()));
 			Assert.Same(live, PointSoundManager.RequestEmitter());
 		}
 
@@ -229,9 +225,9 @@ namespace Tests
 		{
 			var attributes = Make<SpecialObjectAttributes>();
 			var renderer = attributes.gameObject.AddComponent<Renderer>();
-			attributes.renderersToDisable.AddRange(new[] { Dead(Make<Renderer>()), renderer });
-			attributes.lightsToDisable.Add(Dead(Make<Light>()));
-			attributes.pickupDisplaysToDisable.Add(Dead(Make<PickupDisplay>()));
+			attributes.renderersToDisable.AddRange(new[] { Gone(Make<Renderer>()), renderer });
+			attributes.lightsToDisable.Add(Gone(Make<Light>()));
+			attributes.pickupDisplaysToDisable.Add(Gone(Make<PickupDisplay>()));
 			attributes.InternalSetVisible(false);
 			Assert.Same(renderer, Assert.Single(attributes.renderersToDisable));
 			Assert.Empty(attributes.lightsToDisable);
@@ -244,8 +240,8 @@ namespace Tests
 		{
 			var attributes = Make<SpecialObjectAttributes>();
 			var collider = Make<Collider>();
-			attributes.collisionToDisable.AddRange(new[] { Dead(new GameObject()), collider.gameObject });
-			attributes.objectsToDetach.Add(Dead(new GameObject()));
+			attributes.collisionToDisable.AddRange(new[] { Gone(new GameObject()), collider.gameObject });
+			attributes.objectsToDetach.Add(Gone(new GameObject()));
 			attributes.Start();
 			Assert.Single(attributes.collisionToDisable);
 			Assert.Empty(attributes.objectsToDetach);
@@ -255,12 +251,14 @@ namespace Tests
 		[Fact]
 		public void DecayOnDestroyedInventoryIsSkipped()
 		{
-			var inventory = Dead(Make<Inventory>());
+			var inventory = Gone(Make<Inventory>());
 			inventory.SetItemDecayDurationServer(ItemIndex.None, 5f);
 			Assert.Empty(inventory.tempItemDecayDurations);
-			inventory = Make<Inventory>();
+			var master = Make<CharacterMaster>();
+			master.body = Make<CharacterBody>();
+			inventory = master.gameObject.AddComponent<Inventory>();
 			inventory.SetItemDecayDurationServer(ItemIndex.None, 5f);
-			Assert.Equal(5f, inventory.tempItemDecayDurations[ItemIndex.None]);
+			Assert.Equal((5f, true), (inventory.tempItemDecayDurations[ItemIndex.None], master.body.statsDirty));
 		}
 
 		[Fact]
@@ -280,9 +278,10 @@ namespace Tests
 		{
 			var gong = Make<TrialGongInteraction>();
 			gong.mainHurtBox = Make<HurtBox>();
-			var damage = new DamageInfo { attacker = new GameObject() };
+			gong.mainHurtBox.transform.position = Vector3.up;
+			var damage = new DamageInfo { attacker = Make<CharacterBody>().gameObject };
 			gong.OnIncomingDamageServer(damage);
-			Assert.Same(gong.mainHurtBox, gong.struckHurtBox);
+			Assert.Equal((gong.mainHurtBox, Vector3.up, damage.attacker), (gong.struckHurtBox, gong.struckPosition, gong.ringer.gameObject));
 			Assert.Null(damage.inflictedHurtbox);
 			damage.attacker = null;
 			Assert.Throws<NullReferenceException>(() => gong.OnIncomingDamageServer(damage));

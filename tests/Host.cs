@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using BepInEx.Logging;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // Patches and the fixes' bookkeeping are process-wide, so test classes run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -37,6 +38,13 @@ namespace Tests
 
 		// A component on a new object of its own, which is woken as the engine wakes it.
 		public static T Make<T>(string name = null) where T : Component => new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+
+		// The object, destroyed.
+		public static T Gone<T>(T obj) where T : Object
+		{
+			Object.Destroy(obj);
+			return obj;
+		}
 
 		// The lines logged while the action runs, with the plugin started.
 		public static List<string> Capture(Action action)

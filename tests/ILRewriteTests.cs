@@ -160,14 +160,25 @@ namespace Tests
 
 			spawn.ownerMaster = Make<CharacterMaster>();
 			spawn.OnMasterSpawned(result);
-			Assert.Single(spawn.ownerMaster.deployables);
+			Assert.Same(spawn.ownerMaster, Assert.Single(spawn.ownerMaster.deployables).ownerMaster);
 		}
 
 		[Fact]
-		public void VoidBarnacleSpawnWithoutEffectDoesNotThrow()
+		public void VoidBarnacleSpawnFlashesOnlyWithEffect()
 		{
 			_ = Host.Plugin;
-			Make<EntityStateMachine>().SetState(new EntityStates.VoidBarnacle.NoCastSpawn());
+			var machine = Make<EntityStateMachine>();
+			machine.SetState(new EntityStates.VoidBarnacle.NoCastSpawn());
+			EntityStates.VoidBarnacle.NoCastSpawn.spawnFXPrefab = new GameObject("SpawnFX");
+			try
+			{
+				machine.SetState(new EntityStates.VoidBarnacle.NoCastSpawn());
+			}
+			finally
+			{
+				EntityStates.VoidBarnacle.NoCastSpawn.spawnFXPrefab = null;
+			}
+			Assert.Single(machine.transform.children);
 		}
 
 		[Fact]

@@ -3,6 +3,7 @@ using RoR2;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
+using static Tests.Host;
 
 namespace Tests
 {
@@ -12,11 +13,9 @@ namespace Tests
 	{
 		public ModsATests() => _ = Host.Plugin;
 
-		static T Add<T>() where T : Component => new GameObject().AddComponent<T>();
-
 		static CharacterBody Body(TeamIndex team)
 		{
-			var body = Add<CharacterBody>();
+			var body = Make<CharacterBody>();
 			body.teamComponent = body.gameObject.AddComponent<TeamComponent>();
 			body.teamComponent.teamIndex = team;
 			body.teamComponent.body = body;
@@ -25,8 +24,8 @@ namespace Tests
 
 		static HurtBox HurtBoxOf(CharacterBody body)
 		{
-			var hurtBox = Add<HurtBox>();
-			hurtBox.healthComponent = Add<HealthComponent>();
+			var hurtBox = Make<HurtBox>();
+			hurtBox.healthComponent = Make<HealthComponent>();
 			hurtBox.healthComponent.body = body;
 			return hurtBox;
 		}
@@ -37,10 +36,10 @@ namespace Tests
 		[Fact]
 		public void AncientScepterRerollsWithoutRun()
 		{
-			var inventory = Add<Inventory>();
+			var inventory = Make<Inventory>();
 			inventory.GiveItemPermanent((ItemIndex)1);
 			var item = new AncientScepter.AncientScepterItem { scepterIndex = (ItemIndex)1, rerollIndex = (ItemIndex)2, commandArtifact = ScriptableObject.CreateInstance<ArtifactDef>() };
-			RunArtifactManager.instance = Add<RunArtifactManager>();
+			RunArtifactManager.instance = Make<RunArtifactManager>();
 			RunArtifactManager.instance.enabledArtifacts.Add(item.commandArtifact);
 			try
 			{
@@ -71,7 +70,7 @@ namespace Tests
 		[Fact]
 		public void MatroyshkaKeepsShortChestName()
 		{
-			var chest = Add<PurchaseInteraction>();
+			var chest = Make<PurchaseInteraction>();
 			foreach (string name in new[] { "Chest", "Chest(Clone)" })
 			{
 				chest.gameObject.name = name;
@@ -86,12 +85,15 @@ namespace Tests
 			var death = new BootlegBestiary.Demineur.EntityStates.Death();
 			death.FixedUpdate();
 			Assert.True(death.helmetImpact);
+			death = new BootlegBestiary.Demineur.EntityStates.Death { headTransform = new GameObject().transform, groundHeight = 1f };
+			death.FixedUpdate();
+			Assert.True(death.helmetImpact);
 		}
 
 		[Fact]
 		public void DriverCrosshairOnBodilessHurtBox()
 		{
-			var crosshair = Add<RobDriver.Modules.Components.UI.DynamicCrosshair>();
+			var crosshair = Make<RobDriver.Modules.Components.UI.DynamicCrosshair>();
 			crosshair.hurtBox = HurtBoxOf(null);
 			crosshair.Simulate();
 			Assert.False(crosshair.onEnemy);
@@ -103,7 +105,7 @@ namespace Tests
 		[Fact]
 		public void ShardRpcSkippedOnClient()
 		{
-			var helper = Add<EnemiesReturns.Behaviors.DumbProjectileStickHelper>();
+			var helper = Make<EnemiesReturns.Behaviors.DumbProjectileStickHelper>();
 			helper.shard = new GameObject();
 			helper.shard.SetActive(false);
 			Assert.Empty(Host.Capture(helper.CallRpcEnableShard));
@@ -123,7 +125,7 @@ namespace Tests
 		public void HeatcoreTrackerWithoutEquipmentSlot()
 		{
 			var tracker = new ExpeditionDemo.HeatcoreAchievement.HeatcoreAchievementTracker();
-			var body = Add<CharacterBody>();
+			var body = Make<CharacterBody>();
 			tracker.CheckCharacterEquip(body);
 			Assert.False(tracker.holdsHeatcore);
 			body.equipmentSlot = body.gameObject.AddComponent<EquipmentSlot>();
@@ -136,9 +138,9 @@ namespace Tests
 		public void UnstableSkipsBodilessAlly()
 		{
 			var owner = Body(TeamIndex.Lunar);
-			Add<TeamComponent>().teamIndex = TeamIndex.Lunar;
+			Make<TeamComponent>().teamIndex = TeamIndex.Lunar;
 			var ally = Body(TeamIndex.Lunar);
-			var controller = Add<ExpeditionDemo.UnstableController>();
+			var controller = Make<ExpeditionDemo.UnstableController>();
 			controller.ownerBody = owner;
 			controller.TeleportAllyTo(Vector3.one);
 			Assert.Equal(Vector3.one, ally.transform.position);
@@ -149,7 +151,7 @@ namespace Tests
 		public void BiodudeSporesSkipBodilessHurtBox()
 		{
 			HurtBoxOf(null);
-			var body = HurtBoxOf(Add<CharacterBody>()).healthComponent.body;
+			var body = HurtBoxOf(Make<CharacterBody>()).healthComponent.body;
 			new ExpeditionDemo.Biodude { sporeBuff = (BuffIndex)7 }.OnCharacterDeath(new DamageReport { damageInfo = new DamageInfo() });
 			Assert.Contains((BuffIndex)7, body.buffs);
 		}
@@ -158,13 +160,13 @@ namespace Tests
 		public void LoadingSpriteWithoutMasterRunsOriginal()
 		{
 			int ran = 0;
-			var picker = Add<PickRandomObjectOnAwake>();
+			var picker = Make<PickRandomObjectOnAwake>();
 			picker.ObjectsToSelect = new[] { new GameObject("Body") };
 			picker.ObjectsToSelect[0].SetActive(false);
-			var master = Add<CharacterMaster>();
+			var master = Make<CharacterMaster>();
 			master.bodyPrefab = new GameObject("Body");
-			var plugin = Add<LoadingSpriteAdditions.LoadingSpriteAdditions>();
-			Run.instance = Add<Run>();
+			var plugin = Make<LoadingSpriteAdditions.LoadingSpriteAdditions>();
+			Run.instance = Make<Run>();
 			try
 			{
 				plugin.PickRandomObjectOnAwakeOnOnEnable(_ => ran++, picker);
@@ -186,7 +188,7 @@ namespace Tests
 			var card = ScriptableObject.CreateInstance<SpawnCard>();
 			card.name = "iscShrineBoss";
 			var request = new DirectorSpawnRequest { spawnCard = card };
-			var plugin = Add<MoreMountains.MoreMountainsPlugin>();
+			var plugin = Make<MoreMountains.MoreMountainsPlugin>();
 			plugin.ReplaceVanillaMountains(request);
 			Assert.Same(card, request.spawnCard);
 			plugin.mountainShrineCard = ScriptableObject.CreateInstance<SpawnCard>();

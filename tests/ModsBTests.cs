@@ -10,6 +10,7 @@ using WolfoQoL_Client.DeathScreen;
 using WolfoQoL_Client.Reminders;
 using WolfoQoL_Client.Text;
 using Xunit;
+using static Tests.Host;
 
 namespace Tests
 {
@@ -20,7 +21,7 @@ namespace Tests
 		// A body holding one of item 0, which each mod item here is.
 		static CharacterBody Body()
 		{
-			var body = new GameObject().AddComponent<CharacterBody>();
+			var body = Make<CharacterBody>();
 			body.inventory = body.gameObject.AddComponent<Inventory>();
 			body.inventory.GiveItemPermanent(default);
 			body.healthComponent = body.gameObject.AddComponent<HealthComponent>();
@@ -33,14 +34,19 @@ namespace Tests
 		{
 			_ = Host.Plugin;
 			new Nautilus.Items.Xenobacteria().RegisterHooks();
-			var dead = new GameObject();
-			Object.Destroy(dead);
-			var info = new InflictDotInfo { attackerObject = dead, victimObject = Body().gameObject, duration = 2f };
+			// Either one left destroyed would throw in the hook.
+			var info = new InflictDotInfo { attackerObject = Gone(new GameObject()), victimObject = Gone(new GameObject()), duration = 2f };
 			int ran = 0;
-			On.RoR2.DotController.InflictDot_refInflictDotInfo((ref InflictDotInfo i) => ran++, ref info);
-			info.attackerObject = Body().gameObject;
-			On.RoR2.DotController.InflictDot_refInflictDotInfo((ref InflictDotInfo i) => ran++, ref info);
-			On.RoR2.DotController.InflictDot_refInflictDotInfo = null;
+			try
+			{
+				On.RoR2.DotController.InflictDot_refInflictDotInfo((ref InflictDotInfo i) => ran++, ref info);
+				(info.attackerObject, info.victimObject) = (Body().gameObject, Body().gameObject);
+				On.RoR2.DotController.InflictDot_refInflictDotInfo((ref InflictDotInfo i) => ran++, ref info);
+			}
+			finally
+			{
+				On.RoR2.DotController.InflictDot_refInflictDotInfo = null;
+			}
 			Assert.Equal((2, 3f), (ran, info.duration));
 		}
 
@@ -48,7 +54,7 @@ namespace Tests
 		public void SandsweptDecayNoModel()
 		{
 			_ = Host.Plugin;
-			var dot = new GameObject().AddComponent<DotController>();
+			var dot = Make<DotController>();
 			dot.victimBody = Body();
 			int ran = 0;
 			Decay.DotController_UpdateDotVisuals(_ => ran++, dot);
@@ -73,8 +79,8 @@ namespace Tests
 		public void ScalesIVBagNoInventory()
 		{
 			_ = Host.Plugin;
-			var tether = new GameObject().AddComponent<IVBagTether>();
-			tether.Owner = new GameObject().AddComponent<CharacterBody>();
+			var tether = Make<IVBagTether>();
+			tether.Owner = Make<CharacterBody>();
 			tether.TargetLinks.Add(tether.transform);
 			tether.Update();
 			Assert.Empty(tether.TargetLinks);
@@ -96,7 +102,7 @@ namespace Tests
 		public void ShareSuiteBloodShrine()
 		{
 			_ = Host.Plugin;
-			var master = new GameObject().AddComponent<CharacterMaster>();
+			var master = Make<CharacterMaster>();
 			int before = MoneySharingHooks.SharedMoneyValue;
 			MoneySharingHooks.OnShopPurchase(master, 0.5f);
 			master.body = Body();
@@ -110,7 +116,7 @@ namespace Tests
 			_ = Host.Plugin;
 			int before = MoneySharingHooks.SharedMoneyValue;
 			MoneySharingHooks.ShareTomeMoney(10);
-			Run.instance = new GameObject().AddComponent<Run>();
+			Run.instance = Make<Run>();
 			try
 			{
 				MoneySharingHooks.ShareTomeMoney(10);
@@ -129,8 +135,8 @@ namespace Tests
 			var modifier = new CharacterVariantVisualModifier { replacesMeshes = true };
 			Assert.Null(modifier.ApplyVisualModifiers(null, out bool applied));
 			Assert.False(applied);
-			var model = new GameObject().AddComponent<CharacterModel>();
-			model.gameObject.AddComponent<MeshRenderer>();
+			var model = Make<CharacterModel>();
+			model.gameObject.AddComponent<Renderer>();
 			Assert.NotNull(modifier.ApplyVisualModifiers(model, out applied));
 			Assert.True(applied);
 		}
@@ -140,15 +146,22 @@ namespace Tests
 		{
 			_ = Host.Plugin;
 			ExtraStatsTracking.Track_MinionHealing();
-			var message = new HealthComponent.HealMessage { amount = 5f };
-			Assert.Same(message, ExtraStatsTracking.healTracker(message));
-			var minion = Body();
-			minion.master = minion.gameObject.AddComponent<CharacterMaster>();
-			minion.gameObject.AddComponent<MinionOwnership>().ownerMaster = minion.master;
-			message.target = minion.gameObject;
-			float before = ExtraStatsTracking.minionHealing;
-			ExtraStatsTracking.healTracker(message);
-			Assert.Equal(before + 5f, ExtraStatsTracking.minionHealing);
+			try
+			{
+				var message = new HealthComponent.HealMessage { amount = 5f };
+				Assert.Same(message, ExtraStatsTracking.healTracker(message));
+				var minion = Body();
+				minion.master = minion.gameObject.AddComponent<CharacterMaster>();
+				minion.gameObject.AddComponent<MinionOwnership>().ownerMaster = minion.master;
+				message.target = minion.gameObject;
+				float before = ExtraStatsTracking.minionHealing;
+				ExtraStatsTracking.healTracker(message);
+				Assert.Equal(before + 5f, ExtraStatsTracking.minionHealing);
+			}
+			finally
+			{
+				ExtraStatsTracking.healTracker = null;
+			}
 		}
 
 		[Fact]
@@ -177,7 +190,7 @@ namespace Tests
 			_ = Host.Plugin;
 			int ran = 0;
 			Reminders_Newt.CheckIfAnyNewtsSpawnedForReminder(_ => ran++, null);
-			TreasureReminder.instance = new GameObject().AddComponent<TreasureReminder>();
+			TreasureReminder.instance = Make<TreasureReminder>();
 			try
 			{
 				Reminders_Newt.CheckIfAnyNewtsSpawnedForReminder(_ => ran++, null);
@@ -193,7 +206,7 @@ namespace Tests
 		public void WolfoQoLPurchaseTokenNull()
 		{
 			_ = Host.Plugin;
-			var purchase = new GameObject().AddComponent<PurchaseInteraction>();
+			var purchase = Make<PurchaseInteraction>();
 			var overwrite = purchase.gameObject.AddComponent<PurchaseTokenOverwrite>();
 			overwrite.OnEnable();
 			overwrite.displayNameToken = "SHRINE_NAME";
@@ -206,11 +219,17 @@ namespace Tests
 		{
 			_ = Host.Plugin;
 			EffectHooks.OnDestroyHook();
-			var body = new GameObject().AddComponent<CharacterBody>();
+			var body = Make<CharacterBody>();
 			int ran = 0;
-			On.RoR2.CharacterBody.OnDestroy(_ => ran++, body);
-			On.RoR2.CharacterBody.OnDestroy(_ => ran++, body);
-			On.RoR2.CharacterBody.OnDestroy = null;
+			try
+			{
+				On.RoR2.CharacterBody.OnDestroy(_ => ran++, body);
+				On.RoR2.CharacterBody.OnDestroy(_ => ran++, body);
+			}
+			finally
+			{
+				On.RoR2.CharacterBody.OnDestroy = null;
+			}
 			Assert.Equal(2, ran);
 		}
 	}

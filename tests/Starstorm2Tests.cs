@@ -42,7 +42,6 @@ namespace Tests
 			}
 		}
 
-
 		static CharacterBody Body(Vector3 position = default)
 		{
 			var body = Make<CharacterBody>("Body");
@@ -199,9 +198,9 @@ namespace Tests
 		public void LerpRainWithoutVolumeIsDisabled()
 		{
 			LerpRainIntensity lerp = null;
-			var lines = Host.Capture(() => lerp = Make<LerpRainIntensity>("Rainless"));
+			var lines = Host.Capture(() => { lerp = Make<LerpRainIntensity>("Rainless"); Make<LerpRainIntensity>("Rainless"); });
 			Assert.False(lerp.enabled);
-			Assert.Contains(lines, line => line.StartsWith("Warning: Disabled SS2 LerpRainIntensity on 'Rainless'"));
+			Assert.Single(lines, line => line.StartsWith("Warning: Disabled SS2 LerpRainIntensity on 'Rainless'"));
 			lerp.postProcessVolume = Make<PostProcessVolume>();
 			lerp.postProcessVolume.profile = ScriptableObject.CreateInstance<PostProcessProfile>();
 			lerp.postProcessVolume.profile.settings.Add(ScriptableObject.CreateInstance<SobelRain>());
@@ -290,6 +289,8 @@ namespace Tests
 			upgrade.EtherealUpgradeInternal();
 			Assert.Same(light, upgrade.teleporterLight);
 			Assert.Equal(upgrade.etherealColor, light.color);
+			// A teleporter with no children has no light either.
+			Make<TeleporterUpgradeController>().EtherealUpgradeInternal();
 		}
 
 		[Fact]

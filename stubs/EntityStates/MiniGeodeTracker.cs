@@ -7,14 +7,12 @@ namespace EntityStates.Missions.MiniGeodeTracker
 {
 	public partial class Listening : EntityState
 	{
-		public float pingInterval;
-
 		// The server rolls the next ping from the run's stage generator.
 		public override void FixedUpdate()
 		{
 			base.FixedUpdate();
 			if (NetworkServer.active)
-				pingInterval = Run.instance.stageRng.RangeFloat(1f, 3f);
+				Run.instance.stageRng.RangeFloat(1f, 3f);
 		}
 	}
 }

@@ -21,20 +21,6 @@ namespace RoR2
 	}
 }
 
-namespace UnityEngine
-{
-	public partial class Animator
-	{
-		public string playingState;
-
-		public void Play(string stateName)
-		{
-			ThrowIfDestroyed();
-			playingState = stateName;
-		}
-	}
-}
-
 namespace EntityStates.SolusHeart
 {
 	public partial class SolusHeartBossBaseState : EntityState
@@ -44,7 +30,7 @@ namespace EntityStates.SolusHeart
 		// A silhouette without an animator shows no move.
 		public void PlaySilhouetteAnimation(Animator animator, string stateName)
 		{
-			if (animator) animator.Play(stateName);
+			if (animator) animator.SetFloat(stateName, 1f);
 		}
 	}
 

@@ -1,5 +1,5 @@
-// Stand-in for Unity's rendering (UnityEngine.Renderer, MeshRenderer, Material, Texture,
-// CustomRenderTexture): the engine members throw once the object is destroyed.
+// Stand-in for Unity's rendering (UnityEngine.Renderer, Material, CustomRenderTexture): the engine
+// members throw once the object is destroyed.
 namespace UnityEngine
 {
 	public partial class Material : Object
@@ -13,17 +13,9 @@ namespace UnityEngine
 		public Material material { get { ThrowIfDestroyed(); return currentMaterial; } set { ThrowIfDestroyed(); currentMaterial = value; } }
 	}
 
-	public partial class MeshRenderer : Renderer
-	{
-	}
-
-	public partial class Texture : Object
-	{
-	}
-
 	public enum CustomRenderTextureUpdateMode { OnLoad, Realtime, OnDemand }
 
-	public partial class CustomRenderTexture : Texture
+	public partial class CustomRenderTexture : Object
 	{
 		CustomRenderTextureUpdateMode mode;
 
