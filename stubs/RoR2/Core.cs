@@ -117,7 +117,6 @@ namespace RoR2
 		public CharacterBody body;
 		public Inventory inventory;
 		public uint money { get; set; }
-		public TeamIndex teamIndex = TeamIndex.None;
 
 		public CharacterBody GetBody() => body;
 		public GameObject GetBodyObject() => body ? body.gameObject : null;
@@ -155,9 +154,6 @@ namespace RoR2
 	{
 		public DamageInfo damageInfo;
 		public CharacterBody victimBody;
-		public CharacterBody attackerBody;
-		public CharacterMaster attackerMaster;
-		public HealthComponent victim;
 	}
 }
 

@@ -88,7 +88,6 @@ namespace UnityEngine
 
 		public override int GetHashCode() => instanceId;
 
-		public override string ToString() => destroyed ? "null" : $"{objectName} ({GetType().Name})";
 	}
 
 	public partial class GameObject : Object
@@ -105,7 +104,6 @@ namespace UnityEngine
 			AddComponent<Transform>();
 		}
 
-		public GameObject gameObject => this;
 		public Transform transform { get { ThrowIfDestroyed(); return (Transform)components[0]; } }
 		public Scene scene { get { ThrowIfDestroyed(); return sceneValue; } }
 
@@ -162,7 +160,6 @@ namespace UnityEngine
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
