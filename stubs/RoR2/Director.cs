@@ -1,6 +1,5 @@
 // Stand-in for the game's director data (RoR2): weighted selections, director cards, their
-// category selections and pools. Partial, so the director part of the stand-in adds the
-// methods that its fixes patch.
+// category selections and pools, with the selections that the director's fixes patch.
 using System;
 using System.Linq;
 using UnityEngine;
