@@ -32,12 +32,6 @@ namespace RoR2
 			totalWeight += choice.weight;
 		}
 
-		public void Clear()
-		{
-			Count = 0;
-			totalWeight = 0f;
-		}
-
 		public ChoiceInfo GetChoice(int i)
 		{
 			if (i < 0 || i >= Count) throw new ArgumentOutOfRangeException(nameof(i));
@@ -62,7 +56,6 @@ namespace RoR2
 
 	public partial class SpawnCard : ScriptableObject
 	{
-		public GameObject prefab;
 		public int directorCreditCost;
 	}
 
