@@ -71,13 +71,15 @@ namespace Tests
 			_ = Host.Plugin;
 			var collective = Make<AffixCollectiveAttachmentBehaviour>();
 			var live = Make<CharacterBody>();
-			var gone = Make<CharacterBody>();
-			collective._collectiveMembersIncludingSelf.AddRange(new[] { live, gone });
+			var first = Gone(Make<CharacterBody>());
+			var second = Gone(Make<CharacterBody>());
+			collective._collectiveMembersIncludingSelf.AddRange(new[] { live, first, second });
 			int callbacks = 0;
 			collective.onTargetRemoved += _ => callbacks++;
-			collective.RemoveTarget(Gone(gone));
+			// Only the destroyed body handed in goes, not the first destroyed member.
+			collective.RemoveTarget(second);
 			collective.RemoveTarget(live);
-			Assert.Empty(collective._collectiveMembersIncludingSelf);
+			Assert.Same(first, Assert.Single(collective._collectiveMembersIncludingSelf));
 			Assert.Equal(1, callbacks);
 		}
 

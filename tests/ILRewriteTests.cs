@@ -4,6 +4,7 @@ using EntityStates.SolusHeart.Death;
 using RoR2;
 using RoR2.Achievements.Artifacts;
 using RoR2.Orbs;
+using RoR2.SolusWeb;
 using RoR2.UI;
 using UnityEngine;
 using Xunit;
@@ -140,14 +141,27 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SolusHeartStatesWithoutSilhouetteDoNotThrow()
+		public void SolusHeartStatesPlayOnlyOnALiveSilhouette()
 		{
 			_ = Host.Plugin;
-			new TeleportBaseState().FixedUpdate();
-			new DDOS().OnEnter();
-			new FireOrbitalStrike().OnEnter();
-			new GroundSlamState().OnEnter();
-			new Underclock().OnEnter();
+			var states = new SolusHeartBossBaseState[] { new TeleportBaseState(), new DDOS(), new FireOrbitalStrike(), new GroundSlamState(), new Underclock() };
+			var moves = new[] { "Teleport", "DDOS", "FireOrbitalStrike", "GroundSlam", "Underclock" };
+			void Play(ChipSilhouette silhouette)
+			{
+				foreach (var state in states)
+				{
+					state.currentSilhouette = silhouette;
+					if (state is TeleportBaseState) state.FixedUpdate(); else state.OnEnter();
+				}
+			}
+
+			// No silhouette, or a destroyed one whose animator stays: no move shows.
+			var animator = Make<Animator>();
+			Play(null);
+			Play(Gone(animator.gameObject.AddComponent<ChipSilhouette>()));
+			Assert.All(moves, move => Assert.Equal(0f, animator.GetFloat(move)));
+			Play(animator.gameObject.AddComponent<ChipSilhouette>());
+			Assert.All(moves, move => Assert.Equal(1f, animator.GetFloat(move)));
 		}
 
 		[Fact]

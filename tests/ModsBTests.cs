@@ -224,13 +224,16 @@ namespace Tests
 			try
 			{
 				On.RoR2.CharacterBody.OnDestroy(_ => ran++, body);
+				Time.time = 5f;
 				On.RoR2.CharacterBody.OnDestroy(_ => ran++, body);
 			}
 			finally
 			{
 				On.RoR2.CharacterBody.OnDestroy = null;
+				Time.time = 0f;
 			}
 			Assert.Equal(2, ran);
+			Assert.Equal(5f, EffectHooks.DestroyedBodies[body.netId]);
 		}
 	}
 }

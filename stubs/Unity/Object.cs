@@ -75,10 +75,11 @@ namespace UnityEngine
 
 		public static implicit operator bool(Object obj) => !(obj is null) && !obj.destroyed;
 
+		// A destroyed object equals a null reference; two objects are equal only when they are one.
 		public static bool operator ==(Object a, Object b)
 		{
-			bool aAlive = a, bAlive = b;
-			if (!aAlive || !bAlive) return !aAlive && !bAlive;
+			if (a is null) return !b;
+			if (b is null) return !a;
 			return ReferenceEquals(a, b);
 		}
 
