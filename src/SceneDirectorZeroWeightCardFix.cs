@@ -51,8 +51,8 @@ namespace BaseGameFixes.Patches
         {
             // A negative index is taken as no match and falls back to the last choice.
             var index = selection.EvaluateToChoiceIndex(normalizedIndex);
-            // If every card was dropped, Count is 0 and the fallback index is -1, so GetChoice
-            // still receives an index that is not valid.
+            // If every card was dropped, Count is 0 and there is no card to give.
+            if (selection.Count == 0) return null;
             if (index < 0) index = selection.Count - 1;
             return selection.GetChoice(index).value;
         }

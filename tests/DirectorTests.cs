@@ -133,6 +133,7 @@ namespace Tests
 			deck.AddChoice(card, 1f);
 			deck.AddChoice(Card(50), 5f);
 			Assert.Same(card, Make<SceneDirector>().SelectCard(deck, 10));
+			Assert.Null(Make<SceneDirector>().SelectCard(deck, 4));
 		}
 
 		[Fact]
