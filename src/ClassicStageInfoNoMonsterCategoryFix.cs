@@ -15,10 +15,6 @@ namespace BaseGameFixes.Patches
 		/// Created lazily once and reused for every stage that needs it.
 		/// </summary>
 		static DirectorCardCategorySelection emptyMonsterCategory;
-		static readonly Func<ClassicStageInfo, DccsPool.Category, bool> isCategorySelectionAFamily =
-			AccessTools.MethodDelegate<Func<ClassicStageInfo, DccsPool.Category, bool>>(
-				AccessTools.Method(typeof(ClassicStageInfo), "IsCategorySelectionAFamily")
-			);
 
 		static void Prefix(ClassicStageInfo __instance, ref DirectorCardCategorySelection forcedMonsterCategory)
 		{
@@ -53,9 +49,8 @@ namespace BaseGameFixes.Patches
 				var category = weighted.GetChoice(i).value;
 				try
 				{
-					// A category that is not a family counts as available without further checks.
-					// A family counts only if it has choices.
-					if (!isCategorySelectionAFamily(stageInfo, category) || DccsPoolEmptyCategoryFix.HasChoices(pool, category))
+					// A category, family or not, counts only if it has choices.
+					if (DccsPoolEmptyCategoryFix.HasChoices(pool, category))
 					{
 						return true;
 					}

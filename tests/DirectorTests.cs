@@ -60,6 +60,10 @@ namespace Tests
 			var empty = stage.monsterCategories;
 			Assert.Equal("BaseGameFixesEmptyMonsterCategory", empty.name);
 			Assert.Equal(0, stage.monsterSelection.Count);
+			// So does one whose categories are empty but not families.
+			stage.monsterDccsPool = Pool(("Basic", 1f, Dccs()), ("Family", 1f, Dccs()));
+			stage.RebuildCards();
+			Assert.Same(empty, stage.monsterCategories);
 
 			// A forced category, or a usable one, is left to the original.
 			var usable = Dccs(Card());

@@ -22,28 +22,28 @@ namespace BaseGameFixes.Patches.ModCompat
         static IEnumerable<CodeInstruction> Transpiler(IEnumerable<CodeInstruction> instructions)
         {
             MethodInfo getBody = AccessTools.PropertyGetter(typeof(TeamComponent), nameof(TeamComponent.body));
-            MethodInfo equality = AccessTools.Method(typeof(Object), "op_Equality");
+            MethodInfo inequality = AccessTools.Method(typeof(Object), "op_Inequality");
             List<CodeInstruction> codes = new List<CodeInstruction>(instructions);
-            // The equality search begins at the first body getter, so an earlier op_Equality in
+            // The inequality search begins at the first body getter, so an earlier op_Inequality in
             // the method is left alone.
             int start = codes.FindIndex(c => c.Calls(getBody));
-            int equalityIndex = start < 0 ? -1 : codes.FindIndex(start, c => c.Calls(equality));
-            if(equalityIndex < 0)
+            int inequalityIndex = start < 0 ? -1 : codes.FindIndex(start, c => c.Calls(inequality));
+            if(inequalityIndex < 0)
             {
                 Log.Warning("Could not find the self check in Expedition UnstableController.TeleportAllyTo");
                 return codes;
             }
             // Only the operand changes. The helper takes the same two arguments and returns bool
-            // like op_Equality, so the following branch still reads it as "skip this ally".
-            codes[equalityIndex].operand = AccessTools.Method(typeof(ExpeditionUnstableTeamFix), nameof(IsMissingOrSelf));
+            // like op_Inequality, so the following branch still reads it as "teleport this ally".
+            codes[inequalityIndex].operand = AccessTools.Method(typeof(ExpeditionUnstableTeamFix), nameof(IsOtherBody));
             return codes;
         }
 
-        static bool IsMissingOrSelf(Object body, Object self)
+        static bool IsOtherBody(Object body, Object self)
         {
-            // A missing or destroyed body counts as a match, so it is skipped like the owner's own
+            // A missing or destroyed body is no other body, so it is skipped like the owner's own
             // body.
-            return !body || body == self;
+            return body && body != self;
         }
     }
 }

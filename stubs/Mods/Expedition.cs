@@ -36,11 +36,10 @@ namespace ExpeditionDemo
 		{
 			foreach (TeamComponent component in TeamComponent.GetTeamMembers(ownerBody.teamComponent.teamIndex))
 			{
-				if (component.body == ownerBody)
+				if (component.body != ownerBody)
 				{
-					continue;
+					component.body.transform.position = position;
 				}
-				component.body.transform.position = position;
 			}
 		}
 	}

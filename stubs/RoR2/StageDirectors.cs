@@ -15,9 +15,6 @@ namespace RoR2
 		public WeightedSelection<DirectorCard> monsterSelection;
 		public Xoroshiro128Plus rng = new Xoroshiro128Plus(0);
 
-		// Family events have a pool category of their own.
-		public bool IsCategorySelectionAFamily(DccsPool.Category category) => category.name == "Family";
-
 		// Unless a category is forced, one is rolled from the pool: a pool category, then one of its
 		// entries. The stage's monster cards come from it.
 		public void RebuildCards(DirectorCardCategorySelection forcedMonsterCategory = null)
