@@ -1,6 +1,5 @@
 using HarmonyLib;
 using RoR2;
-using System;
 using UnityEngine;
 
 namespace BaseGameFixes.Patches
@@ -21,7 +20,7 @@ namespace BaseGameFixes.Patches
 			var pool = __instance.monsterDccsPool;
 			// A caller-forced category, a missing pool, or a pool with any usable category leaves
 			// the call untouched.
-			if (forcedMonsterCategory != null || !pool || HasAvailableCategory(__instance, pool))
+			if (forcedMonsterCategory != null || !pool || HasAvailableCategory(pool))
 			{
 				return;
 			}
@@ -39,26 +38,18 @@ namespace BaseGameFixes.Patches
 			forcedMonsterCategory = emptyMonsterCategory;
 		}
 
-		static bool HasAvailableCategory(ClassicStageInfo stageInfo, DccsPool pool)
+		static bool HasAvailableCategory(DccsPool pool)
 		{
 			// This call passes through DccsPoolEmptyCategoryFix, so categories without choices are
-			// already dropped.
+			// already dropped, unless no category has any.
 			var weighted = pool.GenerateWeightedCategorySelection();
 			for (int i = 0; i < weighted.Count; i++)
 			{
 				var category = weighted.GetChoice(i).value;
-				try
+				// A category, family or not, counts only if it has choices. HasChoices counts it
+				// as available on any error, so the original runs as usual.
+				if (DccsPoolEmptyCategoryFix.HasChoices(pool, category))
 				{
-					// A category, family or not, counts only if it has choices.
-					if (DccsPoolEmptyCategoryFix.HasChoices(pool, category))
-					{
-						return true;
-					}
-				}
-				catch (Exception)
-				{
-					// On any error the category counts as available, so the original runs as
-					// usual.
 					return true;
 				}
 			}

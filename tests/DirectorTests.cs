@@ -60,7 +60,7 @@ namespace Tests
 			var empty = stage.monsterCategories;
 			Assert.Equal("BaseGameFixesEmptyMonsterCategory", empty.name);
 			Assert.Equal(0, stage.monsterSelection.Count);
-			// So does one whose categories are empty but not families.
+			// So does one whose empty categories are not all families.
 			stage.monsterDccsPool = Pool(("Basic", 1f, Dccs()), ("Family", 1f, Dccs()));
 			stage.RebuildCards();
 			Assert.Same(empty, stage.monsterCategories);
