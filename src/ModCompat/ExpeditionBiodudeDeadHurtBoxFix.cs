@@ -12,7 +12,7 @@ namespace BaseGameFixes.Patches.ModCompat
         static MethodBase TargetMethod()
         {
             return ModCompat.FindMethod(
-                "ExpeditionCrew.EXPEDITION",
+                ModCompat.Expedition,
                 "ExpeditionDemo.Biodude",
                 "OnCharacterDeath");
         }

@@ -13,7 +13,7 @@ namespace BaseGameFixes.Patches.ModCompat
         {
             // FindMethod caches by mod, type and method name, so Prepare and Harmony's own
             // TargetMethod call share one lookup and log at most one warning.
-            return ModCompat.FindMethod("ExpeditionCrew.EXPEDITION", "ExpeditionDemo.HeatcoreAchievement+HeatcoreAchievementTracker",
+            return ModCompat.FindMethod(ModCompat.Expedition, "ExpeditionDemo.HeatcoreAchievement+HeatcoreAchievementTracker",
                 "CheckCharacterEquip");
         }
 

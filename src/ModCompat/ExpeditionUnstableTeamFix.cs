@@ -12,7 +12,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("ExpeditionCrew.EXPEDITION", "ExpeditionDemo.UnstableController", "TeleportAllyTo");
+            return ModCompat.FindMethod(ModCompat.Expedition, "ExpeditionDemo.UnstableController", "TeleportAllyTo");
         }
 
         static bool Prepare() => TargetMethod() != null;

@@ -10,7 +10,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("kina.LoadingSpriteAdditions", "LoadingSpriteAdditions.LoadingSpriteAdditions",
+            return ModCompat.FindMethod(ModCompat.LoadingSpriteAdditions, "LoadingSpriteAdditions.LoadingSpriteAdditions",
                 "PickRandomObjectOnAwakeOnOnEnable");
         }
 

@@ -11,7 +11,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("com.TeamMoonstorm.MSU", "MSU.ItemTierModule", "DestroyCustomModel");
+            return ModCompat.FindMethod(ModCompat.MSU, "MSU.ItemTierModule", "DestroyCustomModel");
         }
 
         static bool Prepare() => TargetMethod() != null;
@@ -20,7 +20,7 @@ namespace BaseGameFixes.Patches.ModCompat
         // that can be null or destroyed. The call is skipped in that case.
         static IEnumerable<CodeInstruction> Transpiler(IEnumerable<CodeInstruction> instructions, ILGenerator generator)
         {
-            System.Type helperType = ModCompat.FindType("com.TeamMoonstorm.MSU", "MSU.ItemTierPickupDisplayHelper");
+            System.Type helperType = ModCompat.FindType(ModCompat.MSU, "MSU.ItemTierPickupDisplayHelper");
             MethodInfo destroyCustomModel = helperType == null ? null : AccessTools.Method(helperType, "DestroyCustomModel");
             MethodInfo implicitBool = AccessTools.Method(typeof(UnityEngine.Object), "op_Implicit");
             List<CodeInstruction> codes = new List<CodeInstruction>(instructions);

@@ -15,7 +15,7 @@ namespace BaseGameFixes.Patches.ModCompat
 
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("com.TeamMoonstorm.MSU", "MSU.InteractableModule", "AddCustomInteractables");
+            return ModCompat.FindMethod(ModCompat.MSU, "MSU.InteractableModule", "AddCustomInteractables");
         }
 
         static bool Prepare()

@@ -12,7 +12,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("shbones.MoreMountains", "MoreMountains.MoreMountainsPlugin", "ReplaceVanillaMountains");
+            return ModCompat.FindMethod(ModCompat.MoreMountains, "MoreMountains.MoreMountainsPlugin", "ReplaceVanillaMountains");
         }
 
         static bool Prepare() => TargetMethod() != null;

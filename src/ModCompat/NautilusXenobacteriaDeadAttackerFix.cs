@@ -10,7 +10,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("com.Hex3.Nautilus", "Nautilus.Items.Xenobacteria", "<RegisterHooks>b__27_0");
+            return ModCompat.FindMethod(ModCompat.Nautilus, "Nautilus.Items.Xenobacteria", "<RegisterHooks>b__27_0");
         }
 
         static bool Prepare() => TargetMethod() != null;

@@ -11,7 +11,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.Items.BirthrightChimeraHelper",
+            return ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.Items.BirthrightChimeraHelper",
                 "HealthBarOnUpdateBarInfos");
         }
 

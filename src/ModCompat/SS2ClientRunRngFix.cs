@@ -14,9 +14,9 @@ namespace BaseGameFixes.Patches.ModCompat
         {
             return new[]
             {
-                ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.Components.StormController", "Start"),
-                ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.Components.StarstormBehavior", "Start"),
-                ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.Items.ItemOnEliteKill+<>c", "<Initialize>b__5_0")
+                ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.Components.StormController", "Start"),
+                ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.Components.StarstormBehavior", "Start"),
+                ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.Items.ItemOnEliteKill+<>c", "<Initialize>b__5_0")
             }.Where(method => method != null);
         }
 

@@ -14,7 +14,7 @@ namespace BaseGameFixes.Patches.ModCompat
 
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.EliteEventMissionController+OnBossKilledServer",
+            return ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.EliteEventMissionController+OnBossKilledServer",
                 "OnKilledServer");
         }
 
@@ -26,7 +26,7 @@ namespace BaseGameFixes.Patches.ModCompat
                 return false;
             }
             dropField = AccessTools.Field(target.DeclaringType, "drop");
-            System.Type itemsType = ModCompat.FindType("com.TeamMoonstorm.Starstorm2", "SS2.SS2Content+Items");
+            System.Type itemsType = ModCompat.FindType(ModCompat.Starstorm2, "SS2.SS2Content+Items");
             shardStormField = itemsType == null ? null : AccessTools.Field(itemsType, "ShardStorm");
             return dropField != null && shardStormField != null;
         }

@@ -8,7 +8,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.Items.IceTool+IceToolBodyBehavior", "Start");
+            return ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.Items.IceTool+IceToolBodyBehavior", "Start");
         }
 
         static bool Prepare() => TargetMethod() != null;

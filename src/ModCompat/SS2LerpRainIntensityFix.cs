@@ -13,7 +13,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.Components.LerpRainIntensity", "Awake");
+            return ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.Components.LerpRainIntensity", "Awake");
         }
 
         static bool Prepare() => TargetMethod() != null;

@@ -10,7 +10,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.Components.MimicInventoryManager", "DropItems");
+            return ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.Components.MimicInventoryManager", "DropItems");
         }
 
         static bool Prepare() => TargetMethod() != null;

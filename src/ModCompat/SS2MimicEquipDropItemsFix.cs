@@ -8,7 +8,7 @@ namespace BaseGameFixes.Patches.ModCompat {
     [HarmonyPatch]
     internal static class SS2MimicEquipDropItemsFix {
         private static MethodBase TargetMethod() {
-            return ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.Components.MimicEquipInventoryManager", "DropItems");
+            return ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.Components.MimicEquipInventoryManager", "DropItems");
         }
 
         private static bool Prepare() {

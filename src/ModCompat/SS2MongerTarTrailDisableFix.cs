@@ -10,7 +10,7 @@ namespace BaseGameFixes.Patches.ModCompat {
         private static PropertyInfo managerInstance;
 
         private static MethodBase TargetMethod() {
-            return ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.Components.MongerTarTrail", "OnDisable");
+            return ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.Components.MongerTarTrail", "OnDisable");
         }
 
         /// <summary>
@@ -22,7 +22,7 @@ namespace BaseGameFixes.Patches.ModCompat {
                 return false;
             }
 
-            var managerType = ModCompat.FindType("com.TeamMoonstorm.Starstorm2", "SS2.Components.MongerTarTrailManager");
+            var managerType = ModCompat.FindType(ModCompat.Starstorm2, "SS2.Components.MongerTarTrailManager");
             managerInstance = managerType == null ? null : AccessTools.Property(managerType, "instance");
             return managerInstance != null;
         }

@@ -8,7 +8,7 @@ namespace BaseGameFixes.Patches.ModCompat {
     [HarmonyPatch]
     internal static class SS2StickyOverloaderDeadVictimFix {
         private static MethodBase TargetMethod() {
-            return ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.Components.StickyOverloaderController", "TrySpawnBomb");
+            return ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.Components.StickyOverloaderController", "TrySpawnBomb");
         }
 
         private static bool Prepare() {

@@ -12,7 +12,7 @@ namespace BaseGameFixes.Patches.ModCompat {
     [HarmonyPatch]
     internal static class SS2StickyOverloaderHurtBoxFix {
         private static MethodBase TargetMethod() {
-            return ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.Components.StickyOverloaderController", "Update");
+            return ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.Components.StickyOverloaderController", "Update");
         }
 
         private static bool Prepare() {

@@ -18,8 +18,8 @@ namespace BaseGameFixes.Patches.ModCompat {
         /// </summary>
         private static IEnumerable<MethodBase> TargetMethods() {
             return new MethodBase[] {
-                ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", TypeName, "Awake"),
-                ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", TypeName, "EtherealUpgradeInternal")
+                ModCompat.FindMethod(ModCompat.Starstorm2, TypeName, "Awake"),
+                ModCompat.FindMethod(ModCompat.Starstorm2, TypeName, "EtherealUpgradeInternal")
             }.Where(m => m != null);
         }
 

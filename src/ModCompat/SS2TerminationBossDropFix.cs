@@ -10,7 +10,7 @@ namespace BaseGameFixes.Patches.ModCompat {
     [HarmonyPatch]
     internal static class SS2TerminationBossDropFix {
         private static MethodBase TargetMethod() {
-            return ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.Items.RelicOfTermination", "TerminationDeathHook");
+            return ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.Items.RelicOfTermination", "TerminationDeathHook");
         }
 
         private static bool Prepare() {

@@ -21,7 +21,7 @@ namespace BaseGameFixes.Patches.ModCompat {
         private static FieldInfo desiredItemField;
 
         private static MethodBase TargetMethod() {
-            return ModCompat.FindMethod("com.TeamMoonstorm.Starstorm2", "SS2.TradeController", "BeginTrading");
+            return ModCompat.FindMethod(ModCompat.Starstorm2, "SS2.TradeController", "BeginTrading");
         }
 
         private static bool Prepare() {

@@ -9,7 +9,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("com.TeamSandswept.Sandswept", "Sandswept.DoTs.Decay", "DotController_UpdateDotVisuals");
+            return ModCompat.FindMethod(ModCompat.Sandswept, "Sandswept.DoTs.Decay", "DotController_UpdateDotVisuals");
         }
 
         static bool Prepare() => TargetMethod() != null;

@@ -8,7 +8,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("noodleGemo.ScalesoftheAsclepius", "ScalesAsclepius.GauzePadHooks", "AddHealFromDebuff");
+            return ModCompat.FindMethod(ModCompat.ScalesAsclepius, "ScalesAsclepius.GauzePadHooks", "AddHealFromDebuff");
         }
 
         static bool Prepare() => TargetMethod() != null;

@@ -11,7 +11,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("noodleGemo.ScalesoftheAsclepius", "ScalesAsclepius.IVBagTether", "Update");
+            return ModCompat.FindMethod(ModCompat.ScalesAsclepius, "ScalesAsclepius.IVBagTether", "Update");
         }
 
         static bool Prepare() => TargetMethod() != null;

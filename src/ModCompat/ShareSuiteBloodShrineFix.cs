@@ -11,7 +11,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("com.funkfrog_sipondo.sharesuite", "ShareSuite.MoneySharingHooks",
+            return ModCompat.FindMethod(ModCompat.ShareSuite, "ShareSuite.MoneySharingHooks",
                 "OnShopPurchase");
         }
 

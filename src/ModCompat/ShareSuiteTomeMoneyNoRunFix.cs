@@ -9,7 +9,7 @@ namespace BaseGameFixes.Patches.ModCompat
     {
         static MethodBase TargetMethod()
         {
-            return ModCompat.FindMethod("com.funkfrog_sipondo.sharesuite", "ShareSuite.MoneySharingHooks",
+            return ModCompat.FindMethod(ModCompat.ShareSuite, "ShareSuite.MoneySharingHooks",
                 "ShareTomeMoney");
         }
 

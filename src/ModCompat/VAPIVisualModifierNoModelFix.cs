@@ -10,7 +10,7 @@ namespace BaseGameFixes.Patches.ModCompat {
     [HarmonyPatch]
     internal static class VAPIVisualModifierNoModelFix {
         private static MethodBase TargetMethod() {
-            return ModCompat.FindMethod("com.Nebby.VAPI", "VAPI.CharacterVariantVisualModifier", "ApplyVisualModifiers");
+            return ModCompat.FindMethod(ModCompat.VarianceAPI, "VAPI.CharacterVariantVisualModifier", "ApplyVisualModifiers");
         }
 
         private static bool Prepare() {

@@ -14,7 +14,7 @@ namespace BaseGameFixes.Patches.ModCompat {
         /// </summary>
         private static MethodBase TargetMethod() {
             return ModCompat.FindMethod(
-                "Wolfo.WolfoQoL_Client",
+                ModCompat.WolfoQoL,
                 "WolfoQoL_Client.DeathScreen.ExtraStatsTracking+<>c",
                 "<Track_MinionHealing>b__6_0");
         }

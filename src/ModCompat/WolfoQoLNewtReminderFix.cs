@@ -9,7 +9,7 @@ namespace BaseGameFixes.Patches.ModCompat {
     [HarmonyPatch]
     internal static class WolfoQoLSimuStageNoBaseSceneFix {
         private static MethodBase TargetMethod() {
-            return ModCompat.FindMethod("Wolfo.WolfoQoL_Client", "WolfoQoL_Client.Help", "ITtoNormal");
+            return ModCompat.FindMethod(ModCompat.WolfoQoL, "WolfoQoL_Client.Help", "ITtoNormal");
         }
 
         private static bool Prepare() {
@@ -35,7 +35,7 @@ namespace BaseGameFixes.Patches.ModCompat {
 
         private static MethodBase TargetMethod() {
             return ModCompat.FindMethod(
-                "Wolfo.WolfoQoL_Client",
+                ModCompat.WolfoQoL,
                 "WolfoQoL_Client.Reminders.Reminders_Newt",
                 "CheckIfAnyNewtsSpawnedForReminder");
         }
@@ -45,7 +45,7 @@ namespace BaseGameFixes.Patches.ModCompat {
                 return false;
             }
 
-            var reminderType = ModCompat.FindType("Wolfo.WolfoQoL_Client", "WolfoQoL_Client.Reminders.TreasureReminder");
+            var reminderType = ModCompat.FindType(ModCompat.WolfoQoL, "WolfoQoL_Client.Reminders.TreasureReminder");
             instanceField = reminderType == null ? null : AccessTools.Field(reminderType, "instance");
             // Only a missing reminder type or field warns. A missing target method skips the patch
             // silently.

@@ -6,7 +6,7 @@ namespace BaseGameFixes.Patches.ModCompat {
     [HarmonyPatch]
     internal static class WolfoQoLPurchaseTokenNullFix {
         private static MethodBase TargetMethod() {
-            return ModCompat.FindMethod("Wolfo.WolfoQoL_Client", "WolfoQoL_Client.Text.PurchaseTokenOverwrite", "OnEnable");
+            return ModCompat.FindMethod(ModCompat.WolfoQoL, "WolfoQoL_Client.Text.PurchaseTokenOverwrite", "OnEnable");
         }
 
         private static bool Prepare() {

@@ -21,12 +21,12 @@ namespace BaseGameFixes.Patches.ModCompat {
         private static MethodBase TargetMethod() {
             // While ZetAspects isn't loaded, searched stays false and null is returned, so the
             // patch is skipped.
-            if (searched || !ModCompat.IsLoaded("com.TPDespair.ZetAspects")) {
+            if (searched || !ModCompat.IsLoaded(ModCompat.ZetAspects)) {
                 return targetMethod;
             }
 
             searched = true;
-            var generatedType = ModCompat.FindType("com.TPDespair.ZetAspects", "TPDespair.ZetAspects.EffectHooks+<>c");
+            var generatedType = ModCompat.FindType(ModCompat.ZetAspects, "TPDespair.ZetAspects.EffectHooks+<>c");
             // Any declared method whose name starts with <OnDestroyHook> matches, and the first
             // one found is used.
             targetMethod = generatedType == null ? null : AccessTools.GetDeclaredMethods(generatedType).FirstOrDefault(m =>
