@@ -12,14 +12,14 @@ namespace BaseGameFixes.Patches
 	{
 		static System.Collections.Generic.IEnumerable<CodeInstruction> Transpiler(System.Collections.Generic.IEnumerable<CodeInstruction> instructions)
 		{
-			var aureliniteBlessingField = AccessTools.Field(typeof(DLC2Content.Buffs), nameof(DLC2Content.Buffs.AurelioniteBlessing));
+			var aurelioniteBlessingField = AccessTools.Field(typeof(DLC2Content.Buffs), nameof(DLC2Content.Buffs.AurelioniteBlessing));
 			var hasBuff = AccessTools.Method(typeof(CharacterBody), nameof(CharacterBody.HasBuff), new[] { typeof(BuffDef) });
 			var getMoney = AccessTools.PropertyGetter(typeof(CharacterMaster), nameof(CharacterMaster.money));
 
 			var code = new System.Collections.Generic.List<CodeInstruction>(instructions);
 			for (int i = 0; i < code.Count - 1; i++)
 			{
-				if (code[i].LoadsField(aureliniteBlessingField) && code[i + 1].Calls(hasBuff))
+				if (code[i].LoadsField(aurelioniteBlessingField) && code[i + 1].Calls(hasBuff))
 				{
 					// The first money getter at or after the buff check is taken as the payout.
 					// The local loaded right before it is taken to be the attacker master.

@@ -10,8 +10,8 @@ namespace BaseGameFixes.Patches
     {
         static MethodBase TargetMethod()
         {
-            var cl = AccessTools.Inner(typeof(DrifterReclaimBagAchievement), "DrifterReclaimBagServerAchievement");
-            return AccessTools.DeclaredMethod(cl, "OnOpened");
+            var serverAchievementType = AccessTools.Inner(typeof(DrifterReclaimBagAchievement), "DrifterReclaimBagServerAchievement");
+            return AccessTools.DeclaredMethod(serverAchievementType, "OnOpened");
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace BaseGameFixes.Patches
             var getTransform = AccessTools.PropertyGetter(typeof(Component), "transform");
             var getPosition = AccessTools.PropertyGetter(typeof(Transform), "position");
             var getGameObject = AccessTools.PropertyGetter(typeof(Component), "gameObject");
-            var position = AccessTools.Method(typeof(DroneCommandReceiverChestTargetFix), nameof(GetChestPosition));
+            var getChestPosition = AccessTools.Method(typeof(DroneCommandReceiverChestTargetFix), nameof(GetChestPosition));
 
             var codes = new List<CodeInstruction>(instructions);
             // Starts at 1 and stops two short so both the backward search and the i + 2 lookahead
@@ -42,7 +42,7 @@ namespace BaseGameFixes.Patches
                 // The raycast hit address already on the stack stays, the chest local is pushed
                 // after it, and the collider call's labels move over so branches still land.
                 codes[i] = new CodeInstruction(source.opcode, source.operand).MoveLabelsFrom(codes[i]);
-                codes[i + 1] = new CodeInstruction(OpCodes.Call, position);
+                codes[i + 1] = new CodeInstruction(OpCodes.Call, getChestPosition);
                 // GetChestPosition returns the position directly, so the old position getter is
                 // dropped.
                 codes.RemoveAt(i + 2);

@@ -11,7 +11,7 @@ namespace BaseGameFixes.Patches
         static IEnumerable<CodeInstruction> Transpiler(IEnumerable<CodeInstruction> instructions)
         {
             var getter = AccessTools.PropertyGetter(typeof(Inventory), nameof(Inventory.accessibleEquipmentSetCount));
-            var getter2 = AccessTools.Method(typeof(EquipmentSlotNoInventoryFix), nameof(GetSetCount));
+            var replacement = AccessTools.Method(typeof(EquipmentSlotNoInventoryFix), nameof(GetSetCount));
 
             var codes = new List<CodeInstruction>(instructions);
             foreach (var code in codes)
@@ -22,7 +22,7 @@ namespace BaseGameFixes.Patches
                 // The static helper takes the inventory as its argument, so it consumes the same
                 // stack value the instance getter did.
                 code.opcode = OpCodes.Call;
-                code.operand = getter2;
+                code.operand = replacement;
 
                 return codes;
             }

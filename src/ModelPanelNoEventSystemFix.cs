@@ -11,18 +11,18 @@ namespace BaseGameFixes.Patches
     {
         static IEnumerable<CodeInstruction> Transpiler(IEnumerable<CodeInstruction> instructions)
         {
-            var getEventSystem = AccessTools.PropertyGetter(typeof(MPEventSystem), nameof(MPEventSystem.currentInputSource));
-            var customGet = AccessTools.Method(typeof(ModelPanelNoEventSystemFix), nameof(GetInputSource));
+            var getInputSource = AccessTools.PropertyGetter(typeof(MPEventSystem), nameof(MPEventSystem.currentInputSource));
+            var replacement = AccessTools.Method(typeof(ModelPanelNoEventSystemFix), nameof(GetInputSource));
 
             var codes = new List<CodeInstruction>(instructions);
             var fixedCount = 0;
             // Every currentInputSource read in Update is redirected.
             foreach (var code in codes)
             {
-                if (!code.Calls(getEventSystem)) continue;
+                if (!code.Calls(getInputSource)) continue;
 
                 code.opcode = OpCodes.Call;
-                code.operand = customGet;
+                code.operand = replacement;
                 fixedCount++;
             }
 

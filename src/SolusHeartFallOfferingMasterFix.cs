@@ -19,8 +19,8 @@ namespace BaseGameFixes.Patches
             var codes = new List<CodeInstruction>(instructions);
             // The first bool conversion after the manager field load is the mission controller
             // check.
-            var storeIndex = codes.FindIndex(c => c.LoadsField(managerField));
-            var checkIndex = storeIndex < 0 ? -1 : codes.FindIndex(storeIndex, c => c.Calls(implicitBool));
+            var managerIndex = codes.FindIndex(c => c.LoadsField(managerField));
+            var checkIndex = managerIndex < 0 ? -1 : codes.FindIndex(managerIndex, c => c.Calls(implicitBool));
             if (checkIndex < 0)
             {
                 Log.Warning("Could not find the mission controller check in SolusHeartDeathSequence.Fall.OnEnter");

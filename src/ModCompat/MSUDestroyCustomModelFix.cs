@@ -32,22 +32,22 @@ namespace BaseGameFixes.Patches.ModCompat
             }
             // The stack before the call holds the model argument. Dup copies it for the check, so
             // the call still gets the original when the check passes.
-            Label nullLabel = generator.DefineLabel();
+            Label callLabel = generator.DefineLabel();
             Label exitLabel = generator.DefineLabel();
-            // nullLabel goes on the call itself, so a true check jumps straight to the original
+            // callLabel goes on the call itself, so a true check jumps straight to the original
             // call.
-            codes[call].labels.Add(nullLabel);
+            codes[call].labels.Add(callLabel);
             // exitLabel goes on the instruction after the call. The skip path pops the model
             // there, which matches a void call that consumed it.
             codes[call + 1].labels.Add(exitLabel);
-            // Inserted before the call, which now carries nullLabel, so jumps that used to land on
+            // Inserted before the call, which now carries callLabel, so jumps that used to land on
             // the call now land on the call itself.
             codes.InsertRange(call,
             [
-                // if(!prefab) skip the call
+                // if(!model) skip the call
                 new CodeInstruction(OpCodes.Dup),
                 new CodeInstruction(OpCodes.Call, implicitBool),
-                new CodeInstruction(OpCodes.Brtrue, nullLabel),
+                new CodeInstruction(OpCodes.Brtrue, callLabel),
                 new CodeInstruction(OpCodes.Pop),
                 new CodeInstruction(OpCodes.Br, exitLabel)
             ]);

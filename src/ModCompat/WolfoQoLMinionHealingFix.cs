@@ -37,7 +37,7 @@ namespace BaseGameFixes.Patches.ModCompat {
 
             // On an instance closure method, argument 0 is the closure, so the heal message is
             // argument 1.
-            var loadStatic = original.IsStatic ? OpCodes.Ldarg_0 : OpCodes.Ldarg_1;
+            var loadMessage = original.IsStatic ? OpCodes.Ldarg_0 : OpCodes.Ldarg_1;
             var continueTracking = generator.DefineLabel();
             // The label on the old first instruction lets the inserted guard jump into the
             // unchanged body.
@@ -45,10 +45,10 @@ namespace BaseGameFixes.Patches.ModCompat {
             // Return early when the message has no target; every other message keeps the
             // original tracking.
             list.InsertRange(0, new[] {
-                new CodeInstruction(loadStatic),
+                new CodeInstruction(loadMessage),
                 new CodeInstruction(OpCodes.Ldfld, target),
                 new CodeInstruction(OpCodes.Brtrue, continueTracking),
-                new CodeInstruction(loadStatic),
+                new CodeInstruction(loadMessage),
                 new CodeInstruction(OpCodes.Ret)
             });
             // The early exit pushes the message again before ret, so the lambda returns the
