@@ -1,5 +1,6 @@
 using HarmonyLib;
 using RoR2;
+using System.Collections.Generic;
 using System.Reflection.Emit;
 
 namespace BaseGameFixes.Patches
@@ -10,13 +11,13 @@ namespace BaseGameFixes.Patches
 	[HarmonyPatch(typeof(HealthComponent), "TakeDamageProcess")]
 	static class AurelioniteBlessingNoAttackerFix
 	{
-		static System.Collections.Generic.IEnumerable<CodeInstruction> Transpiler(System.Collections.Generic.IEnumerable<CodeInstruction> instructions)
+		static IEnumerable<CodeInstruction> Transpiler(IEnumerable<CodeInstruction> instructions)
 		{
 			var aurelioniteBlessingField = AccessTools.Field(typeof(DLC2Content.Buffs), nameof(DLC2Content.Buffs.AurelioniteBlessing));
 			var hasBuff = AccessTools.Method(typeof(CharacterBody), nameof(CharacterBody.HasBuff), new[] { typeof(BuffDef) });
 			var getMoney = AccessTools.PropertyGetter(typeof(CharacterMaster), nameof(CharacterMaster.money));
 
-			var code = new System.Collections.Generic.List<CodeInstruction>(instructions);
+			var code = new List<CodeInstruction>(instructions);
 			for (int i = 0; i < code.Count - 1; i++)
 			{
 				if (code[i].LoadsField(aurelioniteBlessingField) && code[i + 1].Calls(hasBuff))

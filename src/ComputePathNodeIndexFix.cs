@@ -18,7 +18,7 @@ namespace BaseGameFixes.Patches
 
 			int nodeCount = ___nodes.Length;
 			// A missing index value is treated like the invalid index.
-			bool IsOutOfRange(System.Nullable<NodeGraph.NodeIndex> nodeIndex)
+			bool IsOutOfRange(NodeGraph.NodeIndex? nodeIndex)
 			{
 				int index = nodeIndex.HasValue ? nodeIndex.Value.nodeIndex : NodeGraph.NodeIndex.invalid.nodeIndex;
 				// The invalid index itself is left alone. With 100 nodes, -5 and 100 are out of

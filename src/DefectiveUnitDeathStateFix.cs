@@ -22,7 +22,7 @@ namespace BaseGameFixes.Patches
 		static bool Prefix(DeathState __instance)
 		{
 			// A missing or destroyed transform converts to false, which skips the original.
-			return (bool)getCachedModelTransform(__instance);
+			return getCachedModelTransform(__instance);
 		}
 	}
 }

@@ -59,7 +59,7 @@ namespace BaseGameFixes.Patches
         static Vector3 GetChestPosition(ref RaycastHit hitInfo, Component chest)
         {
             var collider = hitInfo.collider;
-            if (collider) return ((Component)collider).transform.position;
+            if (collider) return collider.transform.position;
             if (!chest) return Vector3.zero;
             return chest.transform.position;
         }

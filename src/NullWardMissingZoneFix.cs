@@ -18,9 +18,8 @@ namespace BaseGameFixes.Patches
             // States with no outer machine are left to the original.
             if (!outer || outer.GetComponent<SphereZone>()) return true;
 
-            var shownName = __instance.outer.gameObject.GetInstanceID();
             // Warns once per ward game object; later entries are skipped silently.
-            if (reportedObjects.Add(shownName))
+            if (reportedObjects.Add(__instance.outer.gameObject.GetInstanceID()))
                 Log.Warning($"Skipped NullWard Off state on '{__instance.outer.name}', it has no SphereZone.");
             return false;
         }

@@ -11,7 +11,7 @@ namespace BaseGameFixes.Patches
     [HarmonyPatch]
     static class SolusHeartSilhouetteAnimatorFix
     {
-        static System.Collections.Generic.IEnumerable<MethodBase> TargetMethods()
+        static IEnumerable<MethodBase> TargetMethods()
         {
             yield return AccessTools.Method(typeof(TeleportBaseState), nameof(TeleportBaseState.FixedUpdate));
             yield return AccessTools.Method(typeof(DDOS), nameof(DDOS.OnEnter));
@@ -20,8 +20,8 @@ namespace BaseGameFixes.Patches
             yield return AccessTools.Method(typeof(Underclock), nameof(Underclock.OnEnter));
         }
 
-        static System.Collections.Generic.IEnumerable<CodeInstruction> Transpiler(
-            System.Collections.Generic.IEnumerable<CodeInstruction> instructions, MethodBase original)
+        static IEnumerable<CodeInstruction> Transpiler(
+            IEnumerable<CodeInstruction> instructions, MethodBase original)
         {
             var currentSilhouette = AccessTools.PropertyGetter(typeof(SolusHeartBossBaseState), nameof(SolusHeartBossBaseState.currentSilhouette));
             var getAnimator = AccessTools.Method(typeof(Component), nameof(Component.GetComponent), System.Type.EmptyTypes, new[] { typeof(Animator) });

@@ -43,9 +43,8 @@ namespace BaseGameFixes.Patches.ModCompat {
                 return false;
             }
 
-            int instanceId = __instance.GetInstanceID();
             // Add returns false for an ID already seen.
-            if (cleanedControllers.Add(instanceId)) {
+            if (cleanedControllers.Add(__instance.GetInstanceID())) {
                 RemoveInvalidTrades(__instance);
             }
 
