@@ -25,7 +25,7 @@ namespace Tests
 				{
 					if (plugin == null)
 					{
-						BepInEx.Logging.Logger.Listeners.Add(new Host());
+						Logger.Listeners.Add(new Host());
 						Application.logMessageReceived += (message, _, type) => Lines.Add($"{type}: {message}");
 						plugin = Example.Loader.Load();
 					}

@@ -9,9 +9,9 @@ namespace Tests
 {
 	// The fixes for AncientScepter, Augmentum, BootlegBestiary, Driver, EnemiesReturns, Expedition,
 	// LoadingSpriteAdditions and MoreMountains, and ModCompat's lookups.
-	public class ModsATests
+	public class ModsAToMTests
 	{
-		public ModsATests() => _ = Host.Plugin;
+		public ModsAToMTests() => _ = Host.Plugin;
 
 		static CharacterBody Body(TeamIndex team)
 		{

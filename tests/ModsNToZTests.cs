@@ -16,7 +16,7 @@ namespace Tests
 {
 	// The fixes for Nautilus, Sandswept, Scales of the Asclepius, ShareSuite, VAPI, WolfoQoL and
 	// ZetAspects, each through its mod's method.
-	public class ModsBTests
+	public class ModsNToZTests
 	{
 		// A body holding one of item 0, which each mod item here is.
 		static CharacterBody Body()
