@@ -49,10 +49,10 @@ namespace BaseGameFixes.Patches
 
         static DirectorCard Evaluate(WeightedSelection<DirectorCard> selection, float normalizedIndex)
         {
-            // A negative index is taken as no match and falls back to the last choice.
-            var index = selection.EvaluateToChoiceIndex(normalizedIndex);
             // If every card was dropped, Count is 0 and there is no card to give.
             if (selection.Count == 0) return null;
+            // A negative index is taken as no match and falls back to the last choice.
+            var index = selection.EvaluateToChoiceIndex(normalizedIndex);
             if (index < 0) index = selection.Count - 1;
             return selection.GetChoice(index).value;
         }
